@@ -77,7 +77,7 @@ namespace Iris
             m_boundingBox = BoundingBox.Unset;
             m_points = new Dictionary<string, PointCloud>();
 
-            m_defaultLighting = false;
+            m_defaultLighting = true;
         }        
 
         public IrisMain(dynamic doc)
@@ -390,6 +390,7 @@ namespace Iris
                 
                 scene.WriteAnalytics();
                 scene.WriteLayers(doc);
+                scene.WriteBackground();
                 scene.WritePlanes(m_planes);
                 scene.WriteNavigation();
                 scene.WritePositions(doc);
@@ -593,7 +594,7 @@ namespace Iris
                         // script tag in the page is removed. This relies on the ui script being
                         // the last script element in the template; any script placed after it
                         // would be cut out as well.
-                        int indexStart = irisSource.IndexOf("<script id=\"ui\"") + "<script id=\"ui\"".Length;
+                        int indexStart = irisSource.IndexOf("<script id=\"ui\">") + "<script id=\"ui\">".Length;
                         int indexEnd = irisSource.LastIndexOf("</script>");
                         original = irisSource.Substring(indexStart, indexEnd - indexStart);
                         irisSource = irisSource.Replace(original, "");
@@ -856,8 +857,8 @@ namespace Iris
                         boundingBox = true;
                         LightObject light = rhinoObject as LightObject;
 
-                        // Every light type shown here clears m_defaultLighting. Nothing in this
-                        // file sets it to true.
+                        // Every light type shown here clears m_defaultLighting, which starts true,
+                        // so the default light is only added to a model without lights.
                         if (light.LightGeometry.IsPointLight)
                         {
                             m_defaultLighting = false;

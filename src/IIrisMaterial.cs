@@ -1,0 +1,9 @@
+namespace Iris
+{
+    /// <summary>
+    /// A three.js material of the scene file.
+    /// </summary>
+    public interface IIrisMaterial : IIrisElement
+    {
+    }
+}

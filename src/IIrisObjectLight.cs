@@ -1,0 +1,9 @@
+namespace Iris
+{
+    /// <summary>
+    /// A light of the scene.
+    /// </summary>
+    public interface IIrisObjectLight : IIrisElement
+    {
+    }
+}
