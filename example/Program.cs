@@ -32,7 +32,7 @@ namespace Iris.Example
             int index = plugIn.AddFileTypes(options).Types.FindIndex(t => "." + t.Extension == Path.GetExtension(path).ToLowerInvariant());
 
             WriteFileResult result = plugIn.WriteFile(path, index, BuildDocument(), options);
-            Console.WriteLine(result == WriteFileResult.Success ? "Exported " + path : "Export " + result.ToString().ToLowerInvariant() + "ed: " + path);
+            Console.WriteLine(result == WriteFileResult.Success ? "Exported " + path : "Export " + result + ": " + path);
             return result == WriteFileResult.Success ? 0 : 1;
         }
 

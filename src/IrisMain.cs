@@ -625,7 +625,7 @@ namespace Iris
                     // browser.
                     Process.Start(new ProcessStartInfo(jFileName)
                     {
-                        WorkingDirectory = folder, 
+                        WorkingDirectory = Path.GetDirectoryName(jFileName), 
                         UseShellExecute = true
                     });
                 }
