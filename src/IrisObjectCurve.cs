@@ -9,14 +9,6 @@ namespace Iris
     public class IrisObjectCurve : IrisObjectMesh
     {
         /// <summary>
-        /// Default constructor.
-        /// </summary>
-        public IrisObjectCurve()
-        {
-            Type = "Line";
-        }
-
-        /// <summary>
         /// The curve object's name and id go with it.
         /// </summary>
         public IrisObjectCurve(Guid geometry, Guid material, string layer, RhinoObject rhinoObject)

@@ -9,14 +9,6 @@ namespace Iris
     public class IrisObjectPoints : IrisObjectMesh
     {
         /// <summary>
-        /// Default constructor.
-        /// </summary>
-        public IrisObjectPoints()
-        {
-            Type = "Points";
-        }
-
-        /// <summary>
         /// The point object's name and id go with it.
         /// </summary>
         public IrisObjectPoints(Guid geometry, Guid material, string layer, RhinoObject rhinoObject)

@@ -17,14 +17,6 @@ namespace Iris
         [JsonProperty(PropertyName = "shininess")]
         public double Shininess { get; private set; }
 
-        /// <summary>
-        /// Default constructor.
-        /// </summary>
-        public IrisPhongMaterial()
-        {
-            Type = "MeshPhongMaterial";
-        }
-
         public IrisPhongMaterial(Material material, int side) : this(material, new Dictionary<string, Guid>(), side)
         {
         }

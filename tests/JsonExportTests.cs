@@ -45,7 +45,6 @@ namespace Iris.Tests
             Assert.Equal("Overview", (string)Children(scene, "PerspectiveCamera").Single()["name"]);
             JToken userData = scene["object"]["userData"];
             Assert.Equal(new[] { "Walls", "Default" }, ((JObject)userData["Layers"]).Properties().Select(p => p.Name).OrderByDescending(n => n));
-            Assert.Equal("#A0A0A0", (string)userData["Background"]["background"]);
             Assert.Equal(new[] { "Plane_1" }, ((JObject)userData["Planes"]).Properties().Select(p => p.Name));
             Assert.Equal(lift.ToFloatArray(false), userData["Positions"]["Lifted"]["positions"][0].ToObject<float[]>());
             Assert.Equal("Arial", (string)scene["fonts"].Single()["name"]);
@@ -176,7 +175,7 @@ namespace Iris.Tests
         }
 
         [Fact]
-        public void DefaultLight_AddedFromTheBoundingBox_OnlyWithoutLights()
+        public void DefaultLight_AddedFromTheBoundingBox_OnlyWithoutLights_BackgroundWritten()
         {
             JToken light = Children(Json(Doc(new RhinoObject(Box(new Point3d(0, 0, 0), 10, 6, 3)))), "DirectionalLight").Single();
             Assert.Equal(new[] { 10.0, 6, 3 }, light["matrix"].Skip(12).Take(3).Select(v => (double)v));
@@ -191,6 +190,7 @@ namespace Iris.Tests
             JObject scene = Json(lit);
             Assert.Empty(Children(scene, "DirectionalLight"));
             Assert.Single(Children(scene, "PointLight"));
+            Assert.Equal("#A0A0A0", (string)scene["object"]["userData"]["Background"]["background"]);
         }
 
         private class ToleranceComparer : IEqualityComparer<double>
