@@ -150,9 +150,10 @@ namespace Iris
                     // The loop runs while the user clicks options and ends on Enter or Escape.
                     // Launch only moves Export up from a base value or down from a _lb value, so
                     // toggling many times never moves it more than one step.
+                    GetResult res;
                     while (true)
                     {
-                        var res = go.Get();
+                        res = go.Get();
                         if (res != GetResult.Option)
                             break;
 
@@ -177,8 +178,13 @@ namespace Iris
                         }
                     }
 
-                    // The choices are saved even when the prompt ends in cancel, because the loop
-                    // result is not checked after it exits.
+                    // Escape cancels the export, and the choices are not saved.
+                    if (res == GetResult.Cancel)
+                    {
+                        IrisData.Export = null;
+                        return WriteFileResult.Cancel;
+                    }
+
                     Settings.Default.CheckUI = UIOption.CurrentValue;
                     Settings.Default.CheckLaunch = LaunchOption.CurrentValue;
                     Settings.Default.CheckNavigation = WaypointOption.CurrentValue;
@@ -578,9 +584,9 @@ namespace Iris
                     // Write Data
                     var irisSource = File.ReadAllText(jFileName);
                     // The data is inlined into the page inside a script tag, as the "var irisdata
-                    // = ...;" statement.
+                    // = ...;" statement. "</" is written "<\/" so no text in the model ends the tag.
                     var original = "<script id=\"data\"></script>";
-                    var replacement = "<script id=\"data\">" + Json + "</script>";
+                    var replacement = "<script id=\"data\">" + Json.Replace("</", "<\\/") + "</script>";
                     irisSource = irisSource.Replace(original, replacement);
 
                     // Replace Title
@@ -1073,10 +1079,11 @@ namespace Iris
                 // Transparency Texture has Filename and Offset
                 foreach (Texture texture_ in textures)
                 {
-                    // wrap and repeat are reused for each texture, so they are cleared before each
-                    // one.
+                    // wrap, repeat and filePath are reused for each texture, so they are cleared
+                    // before each one.
                     wrap.Clear();
                     repeat.Clear();
+                    filePath = "";
 
                     Guid imageGuid;
                     Guid textureGuid;
@@ -1108,17 +1115,15 @@ namespace Iris
                     if (String.IsNullOrEmpty(mapType))
                     {
                         // This branch only runs when the texture type matched none of the cases
-                        // above. The type's string form is compared with the text of 86, so an
-                        // enum member that prints by name never matches here.
-                        if (texture_.TextureType.ToString() == 86.ToString())
+                        // above. 86 is the environment texture's type.
+                        if ((int)texture_.TextureType == 86)
                         {
                             rhinoDocument.Bitmaps.Find(material.GetEnvironmentTexture().FileName, true, out filePath);
                             mapType = "environment";
                         }
                     }
 
-                    // filePath is declared outside the loop, so a texture whose type matched
-                    // nothing keeps the path from the previous texture.
+                    // A texture whose type matched nothing has no path, and is only warned of.
                     if (String.IsNullOrEmpty(filePath))
                     {
                         RhinoApp.WriteLine("WARNING: " + mapType + " texture resource not found on this disk.");
@@ -1205,7 +1210,7 @@ namespace Iris
             {
                 // A black layer is swapped for mid grey (150,150,150) so the object does not
                 // render black.
-                if (rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].Color == Color.Black)
+                if (rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].Color.ToArgb() == Color.Black.ToArgb())
                 {
                     material.DiffuseColor = Color.FromArgb(150, 150, 150);
                 }

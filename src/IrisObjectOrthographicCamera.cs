@@ -72,12 +72,12 @@ namespace Iris
             viewport.GetCameraAngle(out double hFov, out double vFov, out double dFov);
 
             Name = viewport.Name;
-            // The frustum half-height is fixed at 300 and the width is scaled by aspect. An aspect
-            // of 1.5 gives Left -225 and Right 225, with Top 300 and Bottom -300.
+            // The frustum height is fixed at 300 and the width is scaled by aspect. An aspect of 1.5
+            // gives Left -225 and Right 225, with Top 150 and Bottom -150.
             Left = 300 * viewport.FrustumAspect / -2;
             Right = 300 * viewport.FrustumAspect / 2;
-            Top = 300;
-            Bottom = -300;
+            Top = 300 / 2;
+            Bottom = 300 / -2;
             Near = 1;
             // Near and far are fixed and do not follow the viewport's own clipping planes.
             Far = 100000;
@@ -117,11 +117,11 @@ namespace Iris
 
             Name = viewInfo.Name;
             // Same fixed sizing as the viewport path: an aspect of 2 gives Left -300 and Right
-            // 300.
+            // 300, with Top 150 and Bottom -150.
             Left = 300 * viewportInfo.FrustumAspect / -2;
             Right = 300 * viewportInfo.FrustumAspect / 2;
-            Top = 300;
-            Bottom = -300;
+            Top = 300 / 2;
+            Bottom = 300 / -2;
             Near = 1;
             Far = 100000;
             UserData = new Dictionary<string, Dictionary<string, object>>

@@ -57,7 +57,7 @@ namespace Iris
             // duplicate Add from throwing. Deleted layers and layers with no objects are left out.
             foreach (Layer layer in document.Layers.OrderBy(l => l.SortIndex).ToList())
             {
-                if (layer.Name != null && document.Objects.FindByLayer(layer.Name).Length > 0 && !userLayers.ContainsKey(layer.FullPath) && !layer.IsDeleted)
+                if (layer.Name != null && document.Objects.FindByLayer(layer).Length > 0 && !userLayers.ContainsKey(layer.FullPath) && !layer.IsDeleted)
                 {
                     userLayers.Add(layer.FullPath, layer.IsVisible);
                 }

@@ -29,6 +29,8 @@ namespace Iris.Tests
             Transform lift = Transform.Identity;
             lift.M23 = 4;
             doc.NamedPositions.Save("Lifted", new Dictionary<Guid, Transform> { { point.Id, lift } });
+            int old = doc.Layers.Add(new Layer { Name = "Old" });
+            doc.Layers.Add(new Layer { Name = "Walls", ParentLayerId = doc.Layers[old].Id });
 
             JObject scene = Json(doc);
 
@@ -60,6 +62,9 @@ namespace Iris.Tests
             shiny.SetBumpTexture(png);
             Material matte = new Material();
             matte.SetBitmapTexture(png);
+            matte.SetBumpTexture(png);
+            matte.SetTransparencyTexture(png);
+            matte.GetBumpTexture().TextureType = matte.GetTransparencyTexture().TextureType = (TextureType)99;
             Material plain = new Material { DiffuseColor = Color.Blue, Transparency = 0.25 };
 
             RhinoDoc doc = new RhinoDoc();
@@ -84,6 +89,7 @@ namespace Iris.Tests
             Assert.Equal(texture["uuid"], MaterialOf("shiny")["bumpMap"]);
             Assert.Equal("MeshLambertMaterial", (string)MaterialOf("matte")["type"]);
             Assert.Equal(texture["uuid"], MaterialOf("matte")["map"]);
+            Assert.Null(MaterialOf("matte")["bumpMap"]);
             Assert.Equal("MeshLambertMaterial", (string)MaterialOf("plain")["type"]);
             Assert.Equal(0x0000FF, (int)MaterialOf("plain")["color"]);
             Assert.Equal(0.75, (double)MaterialOf("plain")["opacity"]);
@@ -151,6 +157,8 @@ namespace Iris.Tests
             string[] cameras = scene["object"]["children"].Where(c => ((string)c["type"]).EndsWith("Camera")).Select(c => (string)c["name"]).ToArray();
             Assert.Equal(new[] { "A", "B", "Side", "Plan", "Top" }, cameras);
             Assert.Equal(new[] { 1.0, 2, 3 }, Children(scene, "PerspectiveCamera")[0]["matrix"].Skip(12).Take(3).Select(v => (double)v));
+            foreach (JToken camera in Children(scene, "OrthographicCamera"))
+                Assert.Equal(1.5, ((double)camera["right"] - (double)camera["left"]) / ((double)camera["top"] - (double)camera["bottom"]));
         }
 
         [Fact]

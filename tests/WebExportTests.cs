@@ -17,16 +17,19 @@ namespace Iris.Tests
         private string Read(string name) => File.ReadAllText(Path.Combine(Dir, name));
 
         private static JObject Data(string script) =>
-            JObject.Parse(script.Substring(script.IndexOf("var irisdata = ") + 15).Split(";</script>")[0].TrimEnd(';'));
+            JObject.Parse(script.Substring(script.IndexOf("var irisdata = ") + 15).Split("</script>")[0].TrimEnd(';'));
 
         [Fact]
         public void HtmlExport_InlinesTheData_AndCutsTheUiWhenOff()
         {
-            Assert.Equal(WriteFileResult.Success, Export(BuildDocument(), "model.html", "UI\n\n"));
+            Rhino.RhinoDoc doc = BuildDocument();
+            doc.Objects[0].Attributes.Name = "a</script>b";
+            Assert.Equal(WriteFileResult.Success, Export(doc, "model.html", "UI\n\n"));
             string page = Read("model.html");
             Assert.Contains("<title>Iris model</title>", page);
             Assert.Contains("<script id=\"data\">var irisdata = {", page);
             Assert.Equal("Walls", (string)Data(page)["object"]["children"][0]["userData"]["Scene"]["Layer"]);
+            Assert.Equal("a</script>b", (string)Data(page)["object"]["children"][0]["name"]);
             Assert.Contains("<script id=\"ui\">" + UiCode + "</script>", page);
 
             Assert.Equal(WriteFileResult.Success, Export(BuildDocument(), "plain.html", "UI\n\n"));

@@ -178,7 +178,8 @@ namespace Rhino.DocObjects
         public Guid Id { get; } = Guid.NewGuid();
         public Guid ParentLayerId { get; set; }
         public string Name { get; set; }
-        public Color Color { get; set; } = Color.Black;
+        // The host gives colours by value, never as named colours.
+        public Color Color { get; set; } = Color.FromArgb(0, 0, 0);
         public int RenderMaterialIndex { get; set; } = -1;
         public int SortIndex { get; set; }
         public bool IsVisible { get; set; } = true;
@@ -190,7 +191,7 @@ namespace Rhino.DocObjects
         public string FullPath => ParentLayerId == Guid.Empty ? Name : Table.First(l => l.Id == ParentLayerId).FullPath + "::" + Name;
     }
 
-    public enum TextureType { Bitmap, Bump, Transparency }
+    public enum TextureType { Bitmap, Bump, Transparency, Environment = 86 }
 
     public enum TextureUvwWrapping { Repeat, Clamp }
 
@@ -204,7 +205,7 @@ namespace Rhino.DocObjects
     }
 
     /// <summary>
-    /// Texture slots: bitmap, bump, transparency and environment (type 86, which has no name).
+    /// Texture slots: bitmap, bump, transparency and environment.
     /// </summary>
     public class Material
     {
@@ -231,7 +232,7 @@ namespace Rhino.DocObjects
         public bool SetBitmapTexture(string filename) => SetTexture(0, filename, TextureType.Bitmap);
         public bool SetBumpTexture(string filename) => SetTexture(1, filename, TextureType.Bump);
         public bool SetTransparencyTexture(string filename) => SetTexture(2, filename, TextureType.Transparency);
-        public bool SetEnvironmentTexture(string filename) => SetTexture(3, filename, (TextureType)86);
+        public bool SetEnvironmentTexture(string filename) => SetTexture(3, filename, TextureType.Environment);
 
         public Texture GetBitmapTexture() => m_textures[0];
         public Texture GetBumpTexture() => m_textures[1];
@@ -313,8 +314,8 @@ namespace Rhino.DocObjects.Tables
         public IEnumerable<RhinoObject> GetObjectList(ObjectEnumeratorSettings settings) =>
             this.Where(o => settings.HiddenObjects || o.Attributes.Visible).ToList();
 
-        public RhinoObject[] FindByLayer(string layerName) =>
-            this.Where(o => m_doc.Layers[o.Attributes.LayerIndex].Name == layerName).ToArray();
+        public RhinoObject[] FindByLayer(Layer layer) =>
+            this.Where(o => m_doc.Layers[o.Attributes.LayerIndex] == layer).ToArray();
     }
 
     public class LayerTable : IEnumerable<Layer>
