@@ -1123,7 +1123,7 @@ namespace Iris
                         }
                     }
 
-                    // A texture whose type matched nothing has no path, and is only warned of.
+                    // filePath stays empty when the file is not found or the type matched nothing.
                     if (String.IsNullOrEmpty(filePath))
                     {
                         RhinoApp.WriteLine("WARNING: " + mapType + " texture resource not found on this disk.");

@@ -28,8 +28,9 @@ namespace Iris.Tests
             string page = Read("model.html");
             Assert.Contains("<title>Iris model</title>", page);
             Assert.Contains("<script id=\"data\">var irisdata = {", page);
-            Assert.Equal("Walls", (string)Data(page)["object"]["children"][0]["userData"]["Scene"]["Layer"]);
-            Assert.Equal("a</script>b", (string)Data(page)["object"]["children"][0]["name"]);
+            JToken room = Data(page)["object"]["children"][0];
+            Assert.Equal("Walls", (string)room["userData"]["Scene"]["Layer"]);
+            Assert.Equal("a</script>b", (string)room["name"]);
             Assert.Contains("<script id=\"ui\">" + UiCode + "</script>", page);
 
             Assert.Equal(WriteFileResult.Success, Export(BuildDocument(), "plain.html", "UI\n\n"));
