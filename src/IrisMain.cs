@@ -101,11 +101,9 @@ namespace Iris
         {
             try
             {
-                OperatingSystem osInfo = Environment.OSVersion;
-                m_platformId = osInfo.Platform;
+                m_platformId = Environment.OSVersion.Platform;
 
-                var ext = Path.GetExtension(filename);
-                ext = ext.ToLowerInvariant();
+                var ext = Path.GetExtension(filename).ToLowerInvariant();
 
                 switch (ext)
                 {
@@ -159,7 +157,7 @@ namespace Iris
 
                         // Only UI and Launch are applied to the run here. The waypoint choice is
                         // read later from Settings, after the save below.
-                        IrisData.UI = UIOption.CurrentValue ? true : false;
+                        IrisData.UI = UIOption.CurrentValue;
 
                         // Launch browser check
                         if (LaunchOption.CurrentValue)
@@ -169,7 +167,7 @@ namespace Iris
                                 IrisData.Export++;
                             }
                         }
-                        else if (!LaunchOption.CurrentValue)
+                        else
                         {
                             if (IrisData.Export == (int)ExportType.Iris_lb || IrisData.Export == (int)ExportType.HTML_lb)
                             {
@@ -195,7 +193,6 @@ namespace Iris
                 // the command is cancelled before any scanning starts.
                 if (!IrisData.Export.HasValue)
                 {
-                    IrisData.Export = null;
                     return WriteFileResult.Cancel;
                 }
 
@@ -489,10 +486,7 @@ namespace Iris
                     // INDEX
                     string iSourceIndex = Path.Combine(iSource, "index.html");
                     jFileName = Path.Combine(folder, "index.html");
-                    
-                    // The Replace call swaps the whole source path for the target path, so this
-                    // simply copies to jFileName.
-                    File.Copy(iSourceIndex, iSourceIndex.Replace(iSourceIndex, jFileName), true);
+                    File.Copy(iSourceIndex, jFileName, true);
 
                     // Replace Title
                     var irisSourceIndex = File.ReadAllText(jFileName);
@@ -954,7 +948,7 @@ namespace Iris
                                 string text = textObj.Text;
 
                                 // Fix for new lines from Windows
-                                if (text.Contains(System.Environment.NewLine))
+                                if (text.Contains(Environment.NewLine))
                                 {
                                     text = Regex.Replace(text, @"\r\n?|\n", "\n");
                                 }

@@ -63,13 +63,11 @@ namespace Iris
                 1,0,0,0,
                 0,1,0,0,
                 0,0,1,0,
-                (double)viewport.CameraLocation.X,
-                (double)viewport.CameraLocation.Y,
-                (double)viewport.CameraLocation.Z,
+                viewport.CameraLocation.X,
+                viewport.CameraLocation.Y,
+                viewport.CameraLocation.Z,
                 1
             };
-
-            viewport.GetCameraAngle(out double hFov, out double vFov, out double dFov);
 
             Name = viewport.Name;
             // The frustum height is fixed at 300 and the width is scaled by aspect. An aspect of 1.5
@@ -112,8 +110,6 @@ namespace Iris
                 viewportInfo.CameraLocation.Z,
                 1
             };
-
-            viewInfo.Viewport.GetCameraAngles(out double hFov, out double vFov, out double dFov);
 
             Name = viewInfo.Name;
             // Same fixed sizing as the viewport path: an aspect of 2 gives Left -300 and Right

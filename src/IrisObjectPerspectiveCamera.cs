@@ -55,25 +55,25 @@ namespace Iris
                 1,0,0,0,
                 0,1,0,0,
                 0,0,1,0,
-                (double)viewport.CameraLocation.X,
-                (double)viewport.CameraLocation.Y,
-                (double)viewport.CameraLocation.Z,
+                viewport.CameraLocation.X,
+                viewport.CameraLocation.Y,
+                viewport.CameraLocation.Z,
                 1
             };
 
-            // The value landing in vFov is half the vertical view angle, in radians.
-            viewport.GetCameraAngle(out double hFov, out double vFov, out double dFov);
+            // The value landing in halfVerticalAngle is half the vertical view angle, in radians.
+            viewport.GetCameraAngle(out _, out double halfVerticalAngle, out _);
 
             Name = viewport.Name;
             // Doubled and converted to degrees, a half-angle of 0.3927 rad gives a 45 degree field
             // of view.
-            Fov = RhinoMath.ToDegrees(vFov * 2);
+            Fov = RhinoMath.ToDegrees(halfVerticalAngle * 2);
             // FrustumAspect is width over height; a 1920 by 1080 frustum gives about 1.78.
             Aspect = viewport.FrustumAspect;
             Near = 1;
             // Fixed clip range that does not follow the viewport's own near and far planes.
             Far = 100000;
-            UserData = new System.Collections.Generic.Dictionary<string, Dictionary<string, object>>
+            UserData = new Dictionary<string, Dictionary<string, object>>
             {
                 {"Target", new Dictionary<string, object>
                 {
@@ -103,16 +103,16 @@ namespace Iris
                 1
             };
 
-            viewInfo.Viewport.GetCameraAngles(out double hFov, out double vFov, out double dFov);
+            viewInfo.Viewport.GetCameraAngles(out _, out double halfVerticalAngle, out _);
 
             Name = viewInfo.Name;
             // Same conversion as the viewport path, with the angles taken from
             // ViewportInfo.GetCameraAngles.
-            Fov = RhinoMath.ToDegrees(vFov * 2);
+            Fov = RhinoMath.ToDegrees(halfVerticalAngle * 2);
             Aspect = viewportInfo.FrustumAspect;
             Near = 1;
             Far = 100000;
-            UserData = new System.Collections.Generic.Dictionary<string, Dictionary<string, object>>
+            UserData = new Dictionary<string, Dictionary<string, object>>
             {
                 {"Target", new Dictionary<string, object>
                 {

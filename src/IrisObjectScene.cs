@@ -90,7 +90,7 @@ namespace Iris
             // throw.
             foreach (IrisObjectCPlane plane in planes)
             {
-                if (plane.Name == "" || plane.Name == string.Empty)
+                if (plane.Name == "")
                 {
                     plane.SetName("Plane_" + iter);
                     iter++;

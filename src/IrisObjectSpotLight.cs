@@ -62,14 +62,13 @@ namespace Iris
 
             var angle = lightObject.LightGeometry.SpotAngleRadians;
             lightObject.LightGeometry.GetSpotLightRadii(out var hotRadius, out var coldRadius);
-            // Distance is the cone length that reaches the radius: a radius of 5 with tan(angle)
-            // 0.5 gives 10. An angle of 0 divides by zero and yields infinity, or NaN when the
-            // radius is also 0.
-            var distance = coldRadius / Math.Tan(angle);
 
             Color = IrisMethods.ColorToRGB(lightObject.LightGeometry.Diffuse);
             Intensity = lightObject.LightGeometry.Intensity;
-            Distance = distance;
+            // Distance is the cone length that reaches the radius: a radius of 5 with tan(angle)
+            // 0.5 gives 10. An angle of 0 divides by zero and yields infinity, or NaN when the
+            // radius is also 0.
+            Distance = coldRadius / Math.Tan(angle);
             // Angle stays in radians, not degrees.
             Angle = angle;
             Exponent = lightObject.LightGeometry.SpotExponent;
@@ -93,14 +92,13 @@ namespace Iris
             };
 
             var angle = light.SpotAngleRadians;
-            light.GetSpotLightRadii(out var coldRadius, out var hotRadius);
-            // Same cone relation as the LightObject path: at 45 degrees tan is 1, so distance
-            // equals the radius.
-            var distance = hotRadius / Math.Tan(angle);
+            light.GetSpotLightRadii(out var hotRadius, out var coldRadius);
 
             Color = IrisMethods.ColorToRGB(light.Diffuse);
             Intensity = light.Intensity;
-            Distance = distance;
+            // Same cone relation as the LightObject path: at 45 degrees tan is 1, so distance
+            // equals the radius.
+            Distance = coldRadius / Math.Tan(angle);
             Angle = angle;
             Exponent = light.SpotExponent;
             // Direction vector components, stored under the tX, tY, tZ keys that the cameras use
