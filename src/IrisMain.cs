@@ -247,8 +247,8 @@ namespace Iris
                         }
                         else
                         {
-                            InstanceObject iObj = rhinoObject as InstanceObject;
-                            ProcessInstanceObject(iObj, doc, m_children);
+                            InstanceObject instanceObject = rhinoObject as InstanceObject;
+                            ProcessInstanceObject(instanceObject, doc, m_children);
                         }
                     }
 
@@ -422,14 +422,14 @@ namespace Iris
                 string iSource = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resources");
 
                 // JSON
-                var jFileName = "";
+                var outputFile = "";
                 if (IrisData.Export == (int)ExportType.JSON)
                 {
-                    jFileName = Path.Combine(dir, fileName + ".json");
+                    outputFile = Path.Combine(dir, fileName + ".json");
 
                     try
                     {
-                        File.WriteAllText(jFileName, Json);
+                        File.WriteAllText(outputFile, Json);
                     }
                     catch (Exception e)
                     {
@@ -461,50 +461,50 @@ namespace Iris
 
                     // App
                     Directory.CreateDirectory(tSourceApp);
-                    string[] it = Directory.GetDirectories(iSourceUI, "*", SearchOption.AllDirectories);
+                    string[] paths = Directory.GetDirectories(iSourceUI, "*", SearchOption.AllDirectories);
 
-                    foreach (string p in it)
+                    foreach (string p in paths)
                     {
                         // The ui directory tree is created first so that the File.Copy calls below
                         // have existing target folders.
                         Directory.CreateDirectory(p.Replace(iSourceUI, tSourceUI));                            
                     }
 
-                    it = Directory.GetFiles(iSourceApp, "*.*", SearchOption.AllDirectories);
-                    foreach (string p in it)
+                    paths = Directory.GetFiles(iSourceApp, "*.*", SearchOption.AllDirectories);
+                    foreach (string p in paths)
                     {
                         File.Copy(p, p.Replace(iSourceApp, tSourceApp), true);
                     }
                     
                     // UI
-                    it = Directory.GetFiles(iSourceUI, "*.*", SearchOption.AllDirectories);
-                    foreach (string p in it)
+                    paths = Directory.GetFiles(iSourceUI, "*.*", SearchOption.AllDirectories);
+                    foreach (string p in paths)
                     {
                         File.Copy(p, p.Replace(iSourceUI, tSourceUI), true);
                     }
 
                     // INDEX
                     string iSourceIndex = Path.Combine(iSource, "index.html");
-                    jFileName = Path.Combine(folder, "index.html");
-                    File.Copy(iSourceIndex, jFileName, true);
+                    outputFile = Path.Combine(folder, "index.html");
+                    File.Copy(iSourceIndex, outputFile, true);
 
                     // Replace Title
-                    var irisSourceIndex = File.ReadAllText(jFileName);
+                    var irisSourceIndex = File.ReadAllText(outputFile);
 
-                    var originalTitle = "<title>Iris WebApp</title>";
-                    var replacementTitle = "<title>Iris " + fileName + "</title>";
-                    irisSourceIndex = irisSourceIndex.Replace(originalTitle, replacementTitle);
+                    var original = "<title>Iris WebApp</title>";
+                    var replacement = "<title>Iris " + fileName + "</title>";
+                    irisSourceIndex = irisSourceIndex.Replace(original, replacement);
 
                     // Include UI
                     if (IrisData.UI == false)
                     {
-                        originalTitle = "<script src=\"ui/js/ui.min.js\" id=\"ui\"></script>";
-                        irisSourceIndex = irisSourceIndex.Replace(originalTitle, "");
+                        original = "<script src=\"ui/js/ui.min.js\" id=\"ui\"></script>";
+                        irisSourceIndex = irisSourceIndex.Replace(original, "");
                     }
 
                     try
                     {
-                        File.WriteAllText(jFileName, irisSourceIndex);
+                        File.WriteAllText(outputFile, irisSourceIndex);
                     }
                     catch (Exception e)
                     {
@@ -516,11 +516,11 @@ namespace Iris
 
                     // DATA
                     // Folder Create
-                    string dataFile= Path.Combine(folder, "data");
+                    string dataFolder= Path.Combine(folder, "data");
 
                     try
                     {
-                        Directory.CreateDirectory(dataFile);
+                        Directory.CreateDirectory(dataFolder);
                     }
                     catch (Exception e)
                     {
@@ -534,7 +534,7 @@ namespace Iris
 
                     try
                     {
-                        dataPath = Path.Combine(dataFile, "data.js");
+                        dataPath = Path.Combine(dataFolder, "data.js");
                     }
                     catch (Exception e)
                     {
@@ -561,11 +561,11 @@ namespace Iris
                 if (IrisData.Export == (int)ExportType.HTML_lb || IrisData.Export == (int)ExportType.HTML)
                 {
                     string iHTML = Path.Combine(iSource, "index-min.html");
-                    jFileName = Path.Combine(dir, fileName + ".html");
+                    outputFile = Path.Combine(dir, fileName + ".html");
 
                     try
                     {
-                        File.Copy(iHTML, jFileName, true);
+                        File.Copy(iHTML, outputFile, true);
                     }
                     catch (Exception e)
                     {
@@ -576,7 +576,7 @@ namespace Iris
                     }
                     
                     // Write Data
-                    var irisSource = File.ReadAllText(jFileName);
+                    var irisSource = File.ReadAllText(outputFile);
                     // The data is inlined into the page inside a script tag, as the "var irisdata
                     // = ...;" statement. "</" is written "<\/" so no text in the model ends the tag.
                     var original = "<script id=\"data\"></script>";
@@ -602,7 +602,7 @@ namespace Iris
 
                     try
                     {
-                        File.WriteAllText(jFileName, irisSource);
+                        File.WriteAllText(outputFile, irisSource);
                     }
                     catch (Exception e)
                     {
@@ -620,12 +620,12 @@ namespace Iris
                 // Launch Browser
                 if (IrisData.Export == (int)ExportType.Iris_lb || IrisData.Export == (int)ExportType.HTML_lb)
                 {                    
-                    // jFileName is the index.html or the .html file here. Both launch cases set it
+                    // outputFile is the index.html or the .html file here. Both launch cases set it
                     // in the blocks above. With UseShellExecute the file opens in the default
                     // browser.
-                    Process.Start(new ProcessStartInfo(jFileName)
+                    Process.Start(new ProcessStartInfo(outputFile)
                     {
-                        WorkingDirectory = Path.GetDirectoryName(jFileName), 
+                        WorkingDirectory = Path.GetDirectoryName(outputFile), 
                         UseShellExecute = true
                     });
                 }
@@ -650,7 +650,7 @@ namespace Iris
 
         /// <summary>
         /// A block instance becomes a group holding the instance transform. Nested instances
-        /// recurse into aChild.
+        /// recurse into blockChildren.
         /// </summary>
         public void ProcessInstanceObject(InstanceObject instanceObject, RhinoDoc rhinoDocument, List<IIrisElement> childList)
         {
@@ -667,23 +667,23 @@ namespace Iris
 
             // Load array and add to load array
             // [Object, Point] + Material
-            List<IIrisElement> aChild = new List<IIrisElement>();
+            List<IIrisElement> blockChildren = new List<IIrisElement>();
 
             // Children
-            foreach (RhinoObject bObj in definition.GetObjects())
+            foreach (RhinoObject blockObject in definition.GetObjects())
             {
-                if (bObj is InstanceObject biObj)
+                if (blockObject is InstanceObject nestedInstance)
                 {
-                    ProcessInstanceObject(biObj, rhinoDocument, aChild);
+                    ProcessInstanceObject(nestedInstance, rhinoDocument, blockChildren);
                 }
                 else
                 {
-                    ProcessObject(bObj, rhinoDocument, aChild, true);
+                    ProcessObject(blockObject, rhinoDocument, blockChildren, true);
                 }
             }
 
             // [Mesh/Lines]
-            foreach (IrisElement el in aChild)
+            foreach (IrisElement el in blockChildren)
             {
                 // Meshes in a block take the material and layer of the instance, not those of
                 // their own definition objects.
@@ -703,21 +703,21 @@ namespace Iris
                 IrisGeometryBuffer groupGeoPoints = new IrisGeometryBuffer(kp.Value);
                 IrisPointCloudMaterial groupGeoPointsMat = new IrisPointCloudMaterial();
 
-                IrisObjectPoints groupGeoPointsPo = new IrisObjectPoints(groupGeoPoints.Uuid, groupGeoPointsMat.Uuid, kp.Key);
+                IrisObjectPoints groupPoints = new IrisObjectPoints(groupGeoPoints.Uuid, groupGeoPointsMat.Uuid, kp.Key);
 
                 m_geometry.Add(groupGeoPoints);
                 m_materials.Add(groupGeoPointsMat);
 
-                aChild.Add(groupGeoPointsPo);
+                blockChildren.Add(groupPoints);
             }
 
-            groupChild.Children = aChild;
+            groupChild.Children = blockChildren;
 
-            // Add to scance
+            // Add to scene
             childList.Add(groupChild);
         }
 
-        // childParent = m_children , isBlock is true if Block Instance
+        // childList = m_children, isBlock is true if Block Instance
         public void ProcessObject(RhinoObject rhinoObject, RhinoDoc rhinoDocument, List<IIrisElement> childList, bool isBlock)
         {
             // Geometry
@@ -727,8 +727,8 @@ namespace Iris
             // PointClouds
 
             IrisGeometry geo = new IrisGeometry();
-            Mesh mO = new Mesh();
-            Mesh[] m;
+            Mesh mesh = new Mesh();
+            Mesh[] meshes;
             bool boundingBox = false;
             bool custom = false;
             bool skip = false;
@@ -748,40 +748,40 @@ namespace Iris
                     // for this object.
                     custom = true;
                     skip = true;
-                    m = renderList.ToMeshArray();
-                    foreach (Mesh mx in m)
+                    meshes = renderList.ToMeshArray();
+                    foreach (Mesh part in meshes)
                     {
-                        mO.Append(mx);
+                        mesh.Append(part);
                     }
                     boundingBox = true;
                 }
                 else if (!custom && rhinoObject.IsMeshable(MeshType.Render))
                 {
-                    m = rhinoObject.GetMeshes(MeshType.Render);
+                    meshes = rhinoObject.GetMeshes(MeshType.Render);
                     // Meshable is true but no mesh exists so we lazy load them
 
-                    if (m.Length == 0)
+                    if (meshes.Length == 0)
                     {
                         // If no render meshes are cached yet, they are created once with default
                         // meshing parameters and read again.
                         rhinoObject.CreateMeshes(MeshType.Render, MeshingParameters.Default, false);
-                        m = rhinoObject.GetMeshes(MeshType.Render);
+                        meshes = rhinoObject.GetMeshes(MeshType.Render);
                     }
                     
-                    foreach (Mesh mx in m)
+                    foreach (Mesh part in meshes)
                     {
-                        mO.Append(mx);
+                        mesh.Append(part);
                     }
 
                     boundingBox = true;
                 }
 
                 // Output
-                if (mO.Faces.Count > 0)
+                if (mesh.Faces.Count > 0)
                 {
                     // Geometry
-                    // Check IrisObject.cs for more details
-                    geo = new IrisGeometry(mO, IrisData.Export == (int)ExportType.JSON);
+                    // Check IrisGeometry.cs for more details
+                    geo = new IrisGeometry(mesh, IrisData.Export == (int)ExportType.JSON);
 
                     // Material
                     // Iris uses matID to connect geometry and material
@@ -793,13 +793,13 @@ namespace Iris
 
                     // Create Iris Mesh
                     // Name references original RhinoObject Name in Identifier
-                    IrisObjectMesh mO_Iris = new IrisObjectMesh(
+                    IrisObjectMesh meshChild = new IrisObjectMesh(
                         m_geometryCollection.AddIfNew(geo), matID, rhinoObject.Name, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, geometryUserStrings, objectUserStrings);
 
-                    mO_Iris.SetId(rhinoObject.Id);
+                    meshChild.SetId(rhinoObject.Id);
 
-                    // childParent will create hierarchy
-                    childList.Add(mO_Iris);
+                    // childList will create hierarchy
+                    childList.Add(meshChild);
                 }
             }
 
@@ -816,13 +816,13 @@ namespace Iris
 
                             // Points can hold custom color info we can build material on the fly
                             IrisGeometryBuffer pointGeo = new IrisGeometryBuffer(pObj.PointGeometry.Location, rhinoObject.Attributes.DrawColor(rhinoDocument));
-                            Guid pointUuid = m_pointMaterials.AddIfNew(new IrisPointCloudMaterial());
+                            Guid pointMatId = m_pointMaterials.AddIfNew(new IrisPointCloudMaterial());
 
                             // Iris Object
-                            IrisObjectPoints pointsPointsGS = new IrisObjectPoints(pointGeo.Uuid, pointUuid, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, rhinoObject);
+                            IrisObjectPoints pointChild = new IrisObjectPoints(pointGeo.Uuid, pointMatId, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, rhinoObject);
 
                             m_geometry.Add(pointGeo);
-                            childList.Add(pointsPointsGS);
+                            childList.Add(pointChild);
                             break;
                         }
                     case ObjectType.PointSet:
@@ -830,12 +830,12 @@ namespace Iris
                             boundingBox = true;
 
                             IrisGeometryBuffer pointsGeo = new IrisGeometryBuffer((rhinoObject as PointCloudObject).PointCloudGeometry);
-                            Guid pointsUuid = m_pointMaterials.AddIfNew(new IrisPointCloudMaterial());
+                            Guid pointsMatId = m_pointMaterials.AddIfNew(new IrisPointCloudMaterial());
 
-                            IrisObjectPoints pointsGS = new IrisObjectPoints(pointsGeo.Uuid, pointsUuid, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, rhinoObject);
+                            IrisObjectPoints pointsChild = new IrisObjectPoints(pointsGeo.Uuid, pointsMatId, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, rhinoObject);
 
                             m_geometry.Add(pointsGeo);
-                            childList.Add(pointsGS);
+                            childList.Add(pointsChild);
 
                             break;
                         }
@@ -845,9 +845,9 @@ namespace Iris
                             geo = new IrisGeometry(rhinoObject.Geometry as Curve);
 
                             IrisLineMaterial curveMat = new IrisLineMaterial(rhinoObject.Attributes.DrawColor(rhinoDocument), rhinoObject.Attributes.PlotWeight);
-                            Guid curveUid = m_lineMaterials.AddIfNew(curveMat);
+                            Guid curveMatId = m_lineMaterials.AddIfNew(curveMat);
 
-                            IrisObjectCurve crvChild = new IrisObjectCurve(geo.Uuid, curveUid, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, rhinoObject);
+                            IrisObjectCurve crvChild = new IrisObjectCurve(geo.Uuid, curveMatId, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, rhinoObject);
 
                             m_geometry.Add(geo);
                             childList.Add(crvChild);
@@ -922,21 +922,21 @@ namespace Iris
                                 font.Name = textObj.Font.FaceName;
 
                                 // Resources
-                                var ff = Directory.GetFiles(sourcePath);
-                                var fp = "";
+                                var fontFiles = Directory.GetFiles(sourcePath);
+                                var fontFile = "";
                                 // The font file is chosen by the first name in the fonts folder
                                 // that contains the face name as a substring. If none matches,
                                 // Arial_Regular.json is used.
-                                if (ff.Where(f => f.Contains(font.Name)).Any())
+                                if (fontFiles.Where(f => f.Contains(font.Name)).Any())
                                 {
-                                    fp = Path.GetFileName(ff.Where(f => f.Contains(font.Name)).First());
+                                    fontFile = Path.GetFileName(fontFiles.Where(f => f.Contains(font.Name)).First());
                                 }
                                 else
                                 {
-                                    fp = "Arial_Regular.json";
+                                    fontFile = "Arial_Regular.json";
                                 }
 
-                                font.Glyphs = JsonConvert.DeserializeObject(File.ReadAllText(Path.Combine(sourcePath, fp)));
+                                font.Glyphs = JsonConvert.DeserializeObject(File.ReadAllText(Path.Combine(sourcePath, fontFile)));
 
                                 IrisTextGeometryData geoData = new IrisTextGeometryData
                                 {
@@ -956,24 +956,24 @@ namespace Iris
                                 IrisGeometryText geoText = new IrisGeometryText(text, geoData) { Data = geoData };
 
                                 IrisBasicMaterial geoMat = new IrisBasicMaterial("", IrisMethods.ColorToRGB(rhinoObject.Attributes.DrawColor(rhinoDocument)));
-                                Guid uuidX = m_basicMaterials.AddIfNew(geoMat);
+                                Guid textMatId = m_basicMaterials.AddIfNew(geoMat);
 
                                 m_geometry.Add(geoText);
                                 // Text geometry is built on world XY, and this transform places it
                                 // on the text's own plane.
                                 Transform transform = Transform.PlaneToPlane(Plane.WorldXY, textObj.Plane);
 
-                                IrisObjectMesh textChild = new IrisObjectMesh(geoText.Uuid, uuidX, rhinoObject.Name, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, transform.ToFloatArray(false));
+                                IrisObjectMesh textChild = new IrisObjectMesh(geoText.Uuid, textMatId, rhinoObject.Name, rhinoDocument.Layers[rhinoObject.Attributes.LayerIndex].FullPath, transform.ToFloatArray(false));
 
                                 childList.Add(textChild);
                                 break;
                             }
                             default:
                             {
-                                string typeX = rhinoObject.Geometry.GetType().ToString();
-                                if (!typeNotSupported.Contains(typeX))
+                                string annotationType = rhinoObject.Geometry.GetType().ToString();
+                                if (!typeNotSupported.Contains(annotationType))
                                 {
-                                    typeNotSupported.Add(typeX);
+                                    typeNotSupported.Add(annotationType);
                                 }
 
                                 break;
@@ -999,8 +999,8 @@ namespace Iris
             {
                 // The box is accurate, which is slower to compute; it feeds the default-light
                 // placement.
-                BoundingBox tBB = rhinoObject.Geometry.GetBoundingBox(true);
-                m_boundingBox.Union(tBB);
+                BoundingBox objectBox = rhinoObject.Geometry.GetBoundingBox(true);
+                m_boundingBox.Union(objectBox);
             }
 
             // Unused object output messages
@@ -1071,7 +1071,7 @@ namespace Iris
                 // Bitmap Texture has Filename and Offset
                 // Bump Texture has Filename and Offset
                 // Transparency Texture has Filename and Offset
-                foreach (Texture texture_ in textures)
+                foreach (Texture rhinoTexture in textures)
                 {
                     // wrap, repeat and filePath are reused for each texture, so they are cleared
                     // before each one.
@@ -1088,11 +1088,11 @@ namespace Iris
                     string mapType = "";
 
                     // Types
-                    switch (texture_.TextureType)
+                    switch (rhinoTexture.TextureType)
                     {
                         case TextureType.Bitmap:
                             // Each case looks up the material's single texture slot of that type,
-                            // not texture_ itself.
+                            // not rhinoTexture itself.
                             rhinoDocument.Bitmaps.Find(material.GetBitmapTexture().FileName, true, out filePath);
                             mapType = "bitmap";
                             break;
@@ -1110,7 +1110,7 @@ namespace Iris
                     {
                         // This branch only runs when the texture type matched none of the cases
                         // above. 86 is the environment texture's type.
-                        if ((int)texture_.TextureType == 86)
+                        if ((int)rhinoTexture.TextureType == 86)
                         {
                             rhinoDocument.Bitmaps.Find(material.GetEnvironmentTexture().FileName, true, out filePath);
                             mapType = "environment";
@@ -1139,13 +1139,13 @@ namespace Iris
                             imageUrl = m_images.FindById(imageGuid).Url;
                             
                             // Repeat maps to 1000 and anything else to 1001.
-                            wrap.Add(texture_.WrapU == TextureUvwWrapping.Repeat ? 1000 : 1001);
-                            wrap.Add(texture_.WrapV == TextureUvwWrapping.Repeat ? 1000 : 1001);
+                            wrap.Add(rhinoTexture.WrapU == TextureUvwWrapping.Repeat ? 1000 : 1001);
+                            wrap.Add(rhinoTexture.WrapV == TextureUvwWrapping.Repeat ? 1000 : 1001);
                             
                             // The repeat counts are the U and V scale taken from the diagonal of
                             // the UVW transform.
-                            repeat.Add(texture_.UvwTransform.M00);
-                            repeat.Add(texture_.UvwTransform.M11);
+                            repeat.Add(rhinoTexture.UvwTransform.M00);
+                            repeat.Add(rhinoTexture.UvwTransform.M11);
                             
                             if (mapType == "environment")
                             {
