@@ -32,7 +32,7 @@ namespace Iris
         }
 
         /// <summary>
-        /// Constructor to create a light from RhinoCommon LightObject
+        /// Constructor to create a light from a LightObject's location, intensity and colour
         /// </summary>
         /// <param name="position"></param>
         /// <param name="intensity"></param>
